@@ -1,0 +1,141 @@
+namespace MagickaServerUtil
+{
+    public enum ClientMessages : byte
+    {
+        ProtocolVersion,
+        ClientData,
+        Language,
+        Login,
+        Register,
+        CreateRoom,
+        JoinedRoomHost,
+        LeftRoomHost,
+        JoinedRoomClient,
+        LeftRoomClient,
+        FindQuickRooms,
+        FindFriendRooms,
+        SearchByAccount,
+        ChangeState,
+        Search,
+        UpdateSlots,
+        DebugEmail,
+        RoomHeartbeat,
+        AddJerkOrGentleman,
+        CloudUpload,
+        CloudDownload
+    }
+
+    public enum ServerMessages : byte
+    {
+        UnsupportedMessage,
+        UnsupportedError,
+        ForcedLogout_OtherLogin
+    }
+
+    public enum ProtocolVersion : int
+    {
+        Unset = 0,
+        WIP = 12,
+        Release = 13,
+        Patch1 = 14,
+        CurrentServerVersion = 14,
+    }
+
+    public enum Region : byte
+    {
+        Afrikaans,
+        Arabic,
+        Basque,
+        Belarusian,
+        Bulgarian,
+        Catalan,
+        Chinese,
+        Czech,
+        Danish,
+        Dutch,
+        English,
+        Estonian,
+        Faroese,
+        Finnish,
+        French,
+        German,
+        Greek,
+        Hebrew,
+        Hungarian,
+        Hugarian = Hungarian,
+        Icelandic,
+        Indonesian,
+        Italian,
+        Japanese,
+        Korean,
+        Latvian,
+        Lithuanian,
+        Norwegian,
+        Polish,
+        Portuguese,
+        Romanian,
+        Russian,
+        SerboCroatian,
+        Slovak,
+        Slovenian,
+        Spanish,
+        Swedish,
+        Thai,
+        Turkish,
+        Ukrainian,
+        Vietnamese,
+        Unknown
+    }
+
+    public enum Error : short
+    {
+        None = 0,
+        UnknownError = 1,
+        LocalException = 2,
+        VerificationTimedOut = 3,
+        TimedOut = 4,
+        VerificationFailed = 5,
+        NotAcceptingConnections = 6,
+        Banned = 7,
+        NoSlotsAvailable = 8,
+        HeartbeatFailed = 9,
+        ShuttingDown = 10,
+        InternalError = 11,
+        InternalDirectConnectFailed = 12,
+        EmptyConnectTarget = 13,
+        IncorrectParameters = 14,
+        CreateSocketOrThreadFailure = 15,
+        AlreadyConnectedToAnotherServer = 16,
+        ConnectionFailed = 17,
+        AlreadyConnectedToServer = 18,
+        TooManyConnectedPlayers = 19,
+        RSAPublicKeyMismatch = 20,
+        ConnectionBanned = 21,
+        InvalidPassword = 22,
+        NATTargetNotConnected = 23,
+        NATTargetConnectionLost = 24,
+        NATPunchthroughFailed = 25,
+        Disconnected = 26,
+        LostConnection = 27,
+
+        _PhotonStart = -32768,
+        NoPhotonConnection = -32767,
+        ServerException = -32766,
+        UnsupportedMessage = -32765,
+        UnsupportedError = -32764,
+        MasterServerProblems = -32763,
+        ProtocolError = -32762,
+        LoginFailed = -32761,
+        RegisterFailed = -32760,
+        AccountExists = -32759,
+        ServicesNotResponding = -32758,
+        PlayerNotInRoom = -32757,
+        RoomFull = -32756,
+        NoHostRoom = -32755,
+        RejoinFailed = -32754,
+        LoggedInElsewhere = -32753,
+        SessionTimeout = -32752,
+        CouldntConnectToPhoton = -32751,
+        MasterServerTimeout = -32750
+    }
+}
