@@ -68,7 +68,7 @@ namespace MagickaServerUtil
 			}
 			catch( WebException e )
 			{
-				HttpWebResponse r = e.Response as HttpWebResponse;
+				using HttpWebResponse r = e.Response as HttpWebResponse;
 				if( r != null )
 				{
 					if( r.StatusCode == HttpStatusCode.Unauthorized )
@@ -84,18 +84,25 @@ namespace MagickaServerUtil
 				data.Add( "0", e.Message );
 				return false;
 			}
-			catch
+			catch( Exception e )
 			{
-				data = null;
+				data = new Dictionary<string, string>();
+				data.Add( "0", e.Message );
 				return false;
 			}
 
 
-			Stream s		= response.GetResponseStream();
-			string result	= new StreamReader( s ).ReadToEnd().Replace( "\n\tat", " | " ).Replace( "\n", " | " );
+			try
+			{
+				Stream s		= response.GetResponseStream();
+				string result	= new StreamReader( s ).ReadToEnd().Replace( "\n\tat", " | " ).Replace( "\n", " | " );
 
-			data = JsonConvert.Import( typeof( IDictionary ), result ) as IDictionary;
-			response.Close();
+				data = JsonConvert.Import( typeof( IDictionary ), result ) as IDictionary;
+			}
+			finally
+			{
+				response.Close();
+			}
 			return true;
 		}
 
