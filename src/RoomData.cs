@@ -25,21 +25,21 @@ namespace MagickaServerUtil
         {
             this = new RoomData();
             byte iDictPos = 0;
-            PrivateIP = new IPAddress( dictionary[(byte)iDictPos++] as byte[] );
-            PublicIP = new IPAddress( dictionary[(byte)iDictPos++] as byte[] );
-            Host = new PlayerData( (Dictionary<byte, object>)dictionary[(byte)iDictPos++] );
-            int numPlayers = (int)dictionary[(byte)iDictPos++];
+            PrivateIP = new IPAddress( dictionary[iDictPos++] as byte[] );
+            PublicIP = new IPAddress( dictionary[iDictPos++] as byte[] );
+            Host = new PlayerData( (Dictionary<byte, object>)dictionary[iDictPos++] );
+            int numPlayers = (int)dictionary[iDictPos++];
             Players = new List<PlayerData>( numPlayers );
             for ( int i = 0; i < numPlayers; ++i )
             {
-                Players.Add( new PlayerData( (Dictionary<byte, object>)dictionary[(byte)iDictPos++] ) );
+                Players.Add( new PlayerData( (Dictionary<byte, object>)dictionary[iDictPos++] ) );
             }
-            Id = (long)dictionary[(byte)iDictPos++];
-            State = (Data.RoomState)dictionary[(byte)iDictPos++];
-            Region = (Region)dictionary[(byte)iDictPos++];
-            Name = (string)dictionary[(byte)iDictPos++];
-            NumFreeSlots = (byte)dictionary[(byte)iDictPos++];
-            NumGentleSlots = (byte)dictionary[(byte)iDictPos++];
+            Id = (long)dictionary[iDictPos++];
+            State = (Data.RoomState)dictionary[iDictPos++];
+            Region = (Region)dictionary[iDictPos++];
+            Name = (string)dictionary[iDictPos++];
+            NumFreeSlots = (byte)dictionary[iDictPos++];
+            NumGentleSlots = (byte)dictionary[iDictPos++];
         }
 
         public Dictionary<byte, object> ToDictionary()
