@@ -38,14 +38,13 @@ namespace MagickaServerUtil
 
 			if( data.payload != null )
 			{
-				var payloadArr = data.payload;
-				request.ContentLength = payloadArr.Length;
+				request.ContentLength = data.payload.Length;
 
 				try
 				{
 					using( Stream writer = request.GetRequestStream() )
 					{
-						writer.Write( payloadArr, 0, payloadArr.Length );
+						writer.Write( data.payload, 0, data.payload.Length );
 					}
 				}
 				catch( Exception e )
