@@ -7,14 +7,12 @@ namespace MagickaServerUtil
     {
         public static readonly AccountId Invalid = new AccountId( Guid.Empty );
         public Guid Id { get; private set; }
-        public AccountId( Dictionary<byte, object> dictionary )
+        public AccountId( Dictionary<byte, object> dictionary ) : this()
         {
-            this = new AccountId();
             this.Id = new Guid( (byte[])dictionary[(byte)0] );
         }
-        public AccountId( Guid id )
+        public AccountId( Guid id ) : this()
         {
-            this = new AccountId();
             this.Id = id;
         }
         public Dictionary<byte, object> ToDictionary()

@@ -21,9 +21,8 @@ namespace MagickaServerUtil
         public byte NumFreeSlots;
         public byte NumGentleSlots;
 
-        public RoomData( Dictionary<byte, object> dictionary )
+        public RoomData( Dictionary<byte, object> dictionary ) : this()
         {
-            this = new RoomData();
             byte iDictPos = 0;
             PrivateIP = new IPAddress( dictionary[iDictPos++] as byte[] );
             PublicIP = new IPAddress( dictionary[iDictPos++] as byte[] );
